@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 
 namespace Melvivel.FileExplorer.Library
@@ -31,7 +32,13 @@ namespace Melvivel.FileExplorer.Library
 
 			foreach (string Child in Directory.GetDirectories(ParentDirectory))
 			{
-				ExploreChildren(Child);
+				try
+				{
+					ExploreChildren(Child);
+				}
+				catch (UnauthorizedAccessException)
+				{
+				}
 			}
 		}
 

@@ -43,9 +43,13 @@ namespace Melvivel.FileExplorer.Tests
 		}
 
 		[Fact]
-		public void RecursiveWalkLogsFilesAtEveryDepth()
+		public void RecursiveWalkLogsFilesAtEveryDepthAndSkipsUnreadableFolders()
 		{
-			Assert.Equal(new[] { RootFile, SubFile, DeepFile }, Explore(true));
+			string Locked = Directory.CreateDirectory(Path.Combine(BaseDirectory, "root", "locked")).FullName;
+			File.SetUnixFileMode(Locked, UnixFileMode.None);
+			List<string> Logged = Explore(true);
+			File.SetUnixFileMode(Locked, UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
+			Assert.Equal(new[] { RootFile, SubFile, DeepFile }, Logged);
 		}
 
 		[Fact]
