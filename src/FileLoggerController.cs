@@ -114,33 +114,33 @@ namespace Melvivel.FileExplorer.Library
 
 		private void SplitPath(string FullFileName, Dictionary<int, string> result)
 		{
-			int FileNumber = 1;
+			int DirectoryNumber = 1;
 			foreach (string DirectoryName in Directory.GetParent(FullFileName).FullName.Split(Path.DirectorySeparatorChar))
 			{
-				string ColumnName = string.Format("DirectoryName_{0}", FileNumber);
+				string ColumnName = string.Format("DirectoryName_{0}", DirectoryNumber);
 
 				if (!ColumnDictionary.ContainsKey(ColumnName))
 				{
 					AddToColumnDictionary(ColumnName);
 				}
 				result.Add(ColumnDictionary[ColumnName].Number,DirectoryName);
-				FileNumber++;
+				DirectoryNumber++;
 			}
 		}
 
 		private void SplitFile(string FileName, Dictionary<int, string> result)
 		{
-			int FileNumber = 1;
+			int PartNumber = 1;
 			foreach (string FileSpecifier in FileName.Split(new string[] { FileSeparator }, StringSplitOptions.None))
 			{
-				string ColumnName = string.Format("FilePart_{0}", FileNumber);
+				string ColumnName = string.Format("FilePart_{0}", PartNumber);
 
 				if (!ColumnDictionary.ContainsKey(ColumnName))
 				{
 					AddToColumnDictionary(ColumnName);
 				}
 				result.Add(ColumnDictionary[ColumnName].Number, FileSpecifier);
-				FileNumber++;
+				PartNumber++;
 			}
 		}
 	}
