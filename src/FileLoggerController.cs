@@ -13,7 +13,7 @@ namespace Melvivel.FileExplorer.Library
 			this.ColumnID = 0;
 			this.ColumnDictionary = new Dictionary<string, Column>();
 			this.FileSeparator = FileSeparator;
-			using (File.Create(FullFileNameForLog)) { };
+			using (File.Create(FullFileNameForLog)) { }
 			CreateBaseColumns();
 		}
 
